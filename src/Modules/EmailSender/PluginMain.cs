@@ -20,7 +20,6 @@ namespace EmailSenderPlugin
 
 		public PluginMain (IConfigSerializer config, ILogger log, IFeatureManager features)
 		{
-			settings = new MailSettings();
 			settings	= config.Load<MailSettings>("", true, null);
 
 			this.log		= log;
