@@ -54,7 +54,7 @@ namespace EmailSenderPlugin
 
 					await smtp.SendMailAsync(m);
 
-					log.Debug($"Done.");
+					log.Debug("Done.");
 
 					return ActionResult.Success;
 				}

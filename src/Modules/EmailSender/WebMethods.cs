@@ -1,5 +1,4 @@
 using ModuleShared;
-using System.Net.Mail;
 using System.Threading.Tasks;
 
 namespace EmailSenderPlugin
@@ -19,7 +18,7 @@ namespace EmailSenderPlugin
 			if (string.IsNullOrWhiteSpace(AMPSession.Current.Email))
 				return ActionResult.FailureReason("You need to set your profiles email address in order to receive a test message. If you have just set it then you will need to log out and back in again.");
 
-			return await plugin.SendMail(AMPSession.Current.Email, "AMP Test Message", $"This is a test message.");
+			return await plugin.SendMail(AMPSession.Current.Email, "AMP Test Message", "This is a test message.");
 		}
 	}
 }
